@@ -17,7 +17,7 @@ namespace Activate
 	/// Summary description for FormActivate.
 	/// </summary>
 	
-	public class FormActivate : Form
+	public partial class FormActivate : Form
 	{
 		#region Windows Form Designer generated code
 		/// <summary> 
@@ -870,15 +870,15 @@ namespace Activate
 			bActivateType = 0;
 			
 
-			System.Drawing.Bitmap bgImage = Activate.Properties.Resources.EWBG;
+			System.Drawing.Bitmap bgImage = global::Activate.Properties.Resources.EWBG;
 
 			this.BackgroundImage = bgImage;
 			ClientSize = new Size(600,445);
 
 			BtnActivate.Size = new System.Drawing.Size(96, 26);
-			BtnActivate.FocusImage = Activate.Properties.Resources.StdBtn_Focus;
-			BtnActivate.UnfocusImage = Activate.Properties.Resources.StdBtn_Unfocus;
-			BtnActivate.DisableImage = Activate.Properties.Resources.StdBtn_Disable;
+			BtnActivate.FocusImage = global::Activate.Properties.Resources.StdBtn_Focus;
+			BtnActivate.UnfocusImage = global::Activate.Properties.Resources.StdBtn_Unfocus;
+			BtnActivate.DisableImage = global::Activate.Properties.Resources.StdBtn_Disable;
 			BtnActivate.TransparentKey = System.Drawing.Color.Red;
 			BtnActivate.BackColor = System.Drawing.Color.Transparent;
 			BtnActivate.IsShowText = true;
@@ -890,9 +890,9 @@ namespace Activate
 			BtnActivate.Top = 404;
 
 			BtnCancel.Size = new System.Drawing.Size(96, 26);
-			BtnCancel.FocusImage = Activate.Properties.Resources.StdBtn_Focus;
-			BtnCancel.UnfocusImage = Activate.Properties.Resources.StdBtn_Unfocus;
-			BtnCancel.DisableImage = Activate.Properties.Resources.StdBtn_Disable;
+			BtnCancel.FocusImage = global::Activate.Properties.Resources.StdBtn_Focus;
+			BtnCancel.UnfocusImage = global::Activate.Properties.Resources.StdBtn_Unfocus;
+			BtnCancel.DisableImage = global::Activate.Properties.Resources.StdBtn_Disable;
 			BtnCancel.TransparentKey = System.Drawing.Color.Red;
 			BtnCancel.BackColor = System.Drawing.Color.Transparent;
 			BtnCancel.IsTransparent = true;
@@ -903,9 +903,9 @@ namespace Activate
 			BtnCancel.Top = 404;
 
 			BtnBuyNow.Size = new System.Drawing.Size(96, 26);
-			BtnBuyNow.FocusImage = Activate.Properties.Resources.BtnBuy_Focus;
-			BtnBuyNow.UnfocusImage = Activate.Properties.Resources.BtnBuy_Unfocus;
-			BtnBuyNow.DisableImage = Activate.Properties.Resources.BtnBuy_Disable;
+			BtnBuyNow.FocusImage = global::Activate.Properties.Resources.BtnBuy_Focus;
+			BtnBuyNow.UnfocusImage = global::Activate.Properties.Resources.BtnBuy_Unfocus;
+			BtnBuyNow.DisableImage = global::Activate.Properties.Resources.BtnBuy_Disable;
 			BtnBuyNow.TransparentKey = System.Drawing.Color.Red;
 			BtnBuyNow.BackColor = System.Drawing.Color.Transparent;
 			BtnBuyNow.IsShowText = true;

@@ -7,6 +7,17 @@ namespace Activate
     {
         public static int dlgResult = new int(); 
         private static IniFileOp.IniFiles MsgFile;
+
+        /// <summary>
+        /// What a wizard form leaves in dlgResult: the step that the loop shows next.
+        /// </summary>
+        public enum DLG_RESULT
+        {
+            DLG_OK = 0,         // ends the loop
+            DLG_TO_LOGIN = 3,   // FormLogin
+            DLG_ENROLL = 4,     // enrolled: FormFinish
+        }
+
         /// <summary>
         /// The main entry point for the application.
         /// </summary>
