@@ -86,7 +86,6 @@ namespace Activate
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "Please wait";
 			this.Load += new System.EventHandler(this.FormProgress_Load);
-			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FormProgress_FormClosing);
 			this.ResumeLayout(false);
 
 		}
@@ -114,15 +113,6 @@ namespace Activate
 			{
 				this.timerExit.Stop();
 				this.Close();
-			}
-		}
-
-		private void FormProgress_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
-		{
-			//The user may not close the dialog (e.g. Alt+F4) while the worker is still running
-			if( !bExit && e.CloseReason == CloseReason.UserClosing )
-			{
-				e.Cancel = true;
 			}
 		}
 	}

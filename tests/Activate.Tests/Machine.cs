@@ -23,6 +23,9 @@ namespace Activate.Tests
         static Machine()
         {
             Run("python3", Stubs + "install.py " + BinDir + " 00000-00000-00000-00000");
+            // The address that App.config gives Activate.exe: under Mono the settings come from the
+            // config of the program that runs, here the test host.
+            Properties.Settings.Default["Activate_WS3SoftRegister_SoftRegister"] = "http://127.0.0.1:18080/service/SoftRegister.asmx";
         }
 
         static string FindStubs()
@@ -41,13 +44,21 @@ namespace Activate.Tests
             Environment.SetEnvironmentVariable("LICCODE_PRODUCT_TYPE", level.ToString());
         }
 
-        /// <summary>HKLM\software\cymelor\torvotia\Activate, cleared of what earlier tests stored.</summary>
-        public static RegistryKey FreshActivateKey()
+        /// <summary>Clears what earlier tests stored under HKLM\software\cymelor\torvotia\Activate.</summary>
+        public static void Reset()
         {
-            RegistryKey key = Registry.LocalMachine.CreateSubKey(@"software\cymelor\torvotia\Activate");
-            foreach (string name in new[] { "ServerStatus", "AcceptAD", "response", "Tresponse", "liccode", "ActivateType", "DisableWarning", "EmailAddress" })
-                key.DeleteValue(name, false);
-            return key;
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"software\cymelor\torvotia\Activate"))
+            {
+                foreach (string name in new[] { "ServerStatus", "AcceptAD", "response", "Tresponse", "liccode", "ActivateType", "TSN", "DisableWarning", "EmailAddress" })
+                    key.DeleteValue(name, false);
+            }
+        }
+
+        /// <summary>Stores a value under HKLM\software\cymelor\torvotia\Activate.</summary>
+        public static void Store(string name, object value)
+        {
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"software\cymelor\torvotia\Activate"))
+                key.SetValue(name, value);
         }
 
         public static string Run(string file, string args)

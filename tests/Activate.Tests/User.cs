@@ -11,7 +11,7 @@ namespace Activate.Tests
     /// A scripted user for the program's modal forms. While Run's action shows them, a timer
     /// looks at the form on top: a message box is read into Messages and answered; any other
     /// form goes to the next step, which returns true once it has done its part. Forms lists
-    /// every form shown, in order.
+    /// every form shown, in order. A form still open after 40 s is closed and fails the test.
     /// </summary>
     sealed class User
     {
@@ -19,17 +19,13 @@ namespace Activate.Tests
         public readonly List<string> Messages = new List<string>();
         public readonly List<string> Forms = new List<string>();
         public DialogResult Answer = DialogResult.OK;
-        readonly Queue<Func<Form, bool>> steps;
+        Queue<Func<Form, bool>> steps;
         readonly HashSet<Form> seen = new HashSet<Form>();
-        bool busy;
+        bool busy, timedOut;
 
-        public User(params Func<Form, bool>[] steps)
+        public User Run(Action action, params Func<Form, bool>[] steps)
         {
             this.steps = new Queue<Func<Form, bool>>(steps);
-        }
-
-        public User Run(Action action)
-        {
             DateTime deadline = DateTime.Now.AddSeconds(40);
             using (Timer timer = new Timer { Interval = 50 })
             {
@@ -37,7 +33,8 @@ namespace Activate.Tests
                 timer.Start();
                 action();
             }
-            Assert.True(steps.Count == 0, "the user had steps left; forms seen: " + string.Join(", ", Forms));
+            Assert.False(timedOut, "a form stayed open; forms seen: " + string.Join(", ", Forms));
+            Assert.True(this.steps.Count == 0, "the user had steps left; forms seen: " + string.Join(", ", Forms));
             return this;
         }
 
@@ -52,17 +49,21 @@ namespace Activate.Tests
                 return;
             }
             if (seen.Add(top)) Forms.Add(top.GetType().Name);
-            if (DateTime.Now > deadline) { top.Close(); return; }
+            if (DateTime.Now > deadline) { timedOut = true; top.Close(); return; }
             if (busy || steps.Count == 0) return;
             busy = true;
-            try
+            // Posted, so that the dialogs a step opens run outside this tick and the timer goes on.
+            top.BeginInvoke((Action)(() =>
             {
-                if (steps.Peek()(top)) steps.Dequeue();
-            }
-            finally
-            {
-                busy = false;
-            }
+                try
+                {
+                    if (steps.Peek()(top)) steps.Dequeue();
+                }
+                finally
+                {
+                    busy = false;
+                }
+            }));
         }
 
         /// <summary>A step for a form of type T.</summary>
@@ -71,10 +72,16 @@ namespace Activate.Tests
             return f => { if (!(f is T)) return false; act((T)f); return true; };
         }
 
-        /// <summary>A step that waits until the form of type T has shown n messages, then closes it.</summary>
+        /// <summary>A step that waits until n messages were shown, then closes the form of type T.</summary>
         public Func<Form, bool> CloseAfter<T>(int n) where T : Form
         {
             return f => { if (!(f is T) || Messages.Count < n) return false; f.Close(); return true; };
+        }
+
+        /// <summary>A step that closes the form of type T.</summary>
+        public static Func<Form, bool> Close<T>() where T : Form
+        {
+            return On<T>(f => f.Close());
         }
 
         public static T Get<T>(object o, string field)
