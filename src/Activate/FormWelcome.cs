@@ -50,7 +50,7 @@ namespace Activate
 			this.label_Title.Font = new System.Drawing.Font("Tahoma", 12F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
 			this.label_Title.Location = new System.Drawing.Point(53, 81);
 			this.label_Title.Name = "label_Title";
-			this.label_Title.Size = new System.Drawing.Size(496, 29);
+			this.label_Title.Size = new System.Drawing.Size(440, 29);
 			this.label_Title.TabIndex = 0;
 			this.label_Title.Text = "Welcome";
 			// 
@@ -59,7 +59,7 @@ namespace Activate
 			this.label1.BackColor = System.Drawing.Color.Transparent;
 			this.label1.Location = new System.Drawing.Point(53, 130);
 			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(496, 45);
+			this.label1.Size = new System.Drawing.Size(440, 45);
 			this.label1.TabIndex = 1;
 			this.label1.Text = "label1";
 			// 
@@ -68,7 +68,7 @@ namespace Activate
 			this.label2.BackColor = System.Drawing.Color.Transparent;
 			this.label2.Location = new System.Drawing.Point(53, 185);
 			this.label2.Name = "label2";
-			this.label2.Size = new System.Drawing.Size(496, 45);
+			this.label2.Size = new System.Drawing.Size(440, 45);
 			this.label2.TabIndex = 2;
 			this.label2.Text = "label2";
 			// 
