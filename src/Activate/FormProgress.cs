@@ -7,7 +7,7 @@ namespace Activate
 {
 	/// <summary>
 	/// Small modal "please wait" dialog shown while a worker thread talks to the server.
-	/// The worker sets bExit to true when it ends; the timer then closes the dialog.
+	/// The worker sets bExit to true when it ends; the timer then ends the modal dialog.
 	/// </summary>
 	public class FormProgress : System.Windows.Forms.Form
 	{
@@ -112,7 +112,7 @@ namespace Activate
 			if( bExit )
 			{
 				this.timerExit.Stop();
-				this.Close();
+				this.DialogResult = DialogResult.OK;
 			}
 		}
 	}

@@ -21,7 +21,7 @@ namespace WSHelper
 
 		/// <summary>
 		/// Starts this program again, with the same arguments, through the "runas" verb, then
-		/// ends this copy. A refused elevation ends it too.
+		/// ends this copy. A refused elevation, or a shell without that verb, ends it too.
 		/// </summary>
 		public static void RestartElevated()
 		{
@@ -31,12 +31,17 @@ namespace WSHelper
 			startInfo.FileName = Application.ExecutablePath;
 			startInfo.Arguments = string.Join(" ", Environment.GetCommandLineArgs().Skip(1).Select(a => "\"" + a + "\""));
 			startInfo.Verb = "runas";
-			try
+			// Where the shell has no "runas" verb (Mono) nothing can be asked: a new copy would
+			// run with the same rights and restart again, so this ends as a refused elevation.
+			if (startInfo.Verbs.Contains("runas"))
 			{
-				Process.Start(startInfo);
-			}
-			catch (Win32Exception)
-			{
+				try
+				{
+					Process.Start(startInfo);
+				}
+				catch (Win32Exception)
+				{
+				}
 			}
 			Environment.Exit(0);
 		}
