@@ -355,7 +355,7 @@ namespace Activate
 			if( ThreadReturn == 0 )
 			{
 				if( WS3LicenseSupport.License.SaveUserEmail( this.sUsername ) == false )
-					ThreadReturn = 2;
+					ThreadReturn = -1;
 			}
 
 			switch( ThreadReturn )
@@ -403,7 +403,7 @@ namespace Activate
 			{
 				regLocalMachine = Registry.LocalMachine;
 				regSub1 = regLocalMachine.OpenSubKey( "software\\cymelor\\360dws", true);
-				regSub1.CreateSubKey( "Activate" );
+				regSub1.CreateSubKey( "Activate" ).Close();
 				regSub2 = regSub1.OpenSubKey( "Activate" , false );
 				sn = (string)regSub2.GetValue( "SN", "" );
 				regSub2.Close();
@@ -412,7 +412,7 @@ namespace Activate
 			catch( Exception ) 
 			{
 				bErr = true;	//读写注册表发生错误
-				ThreadReturn = 2;
+				ThreadReturn = -1;
 			}
 
 			//Step2. 注册用户
@@ -497,7 +497,7 @@ namespace Activate
 					{
 						WS3LicenseSupport.License.SetServerCheckLicenseStatus( LicenseCheckServerStatus.Activate );
 					}//if
-					else
+					else if( ThreadReturn == 0 )	//keep -2 or -1 from the call
 					{
 						ThreadReturn = -1;
 					}//else

@@ -247,7 +247,7 @@ namespace Activate
 				//Step1. 获取序列号
 				regLocalMachine = Registry.LocalMachine;
 				regSub1 = regLocalMachine.OpenSubKey( "software\\cymelor\\360dws", true);
-				regSub1.CreateSubKey( "Activate" );
+				regSub1.CreateSubKey( "Activate" ).Close();
 				regSub2 = regSub1.OpenSubKey( "Activate" , false );
 				sn = (string)regSub2.GetValue( "SN", "" );
 				regSub2.Close();

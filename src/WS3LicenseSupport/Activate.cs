@@ -681,7 +681,7 @@ namespace WS3LicenseSupport
 				RegistryKey RkRoot = RkLM.OpenSubKey("software\\cymelor\\torvotia", true);
 				RegistryKey RkActivite;
 				
-				RkRoot.CreateSubKey("Activate");
+				RkRoot.CreateSubKey("Activate").Close();
 				RkActivite = RkRoot.OpenSubKey("Activate", true);
 
 				RkActivite.SetValue("EmailAddress", strEmail, RegistryValueKind.String);
