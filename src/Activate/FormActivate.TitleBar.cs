@@ -47,7 +47,7 @@ namespace Activate
                 case WM_SYSCOMMAND:
                     //当触发最大化时，中断后续动作。（当此参数缺失时，双击标题栏也能最大化到整个桌面上）
                     //当窗体具备最大化动作时，此处判断菜单值位置不同，如果有关注的菜单，则指定正确的位置，直接中断后续动作
-                    if ((int)(IntPtr)m.WParam == SC_MAXIMIZE)
+                    if ((int)m.WParam == SC_MAXIMIZE)
                     {
                         // Returning without calling the base swallows the maximize, so a
                         // double-click on the fake caption cannot enlarge the dialog.

@@ -500,7 +500,7 @@ namespace Activate
 		/// <summary>
 		/// 0 means online activation and 1 means telephone activation.
 		/// </summary>
-		private int bActivateType;
+		private int nActivateType;
 
 		/// <summary>
 		/// This holds the 40-character telephone request code without dashes, as passed to
@@ -629,7 +629,7 @@ namespace Activate
 
 			// Telephone activation runs synchronously on the UI thread, so the UI is restored
 			// here. The online path restores it from its worker thread instead.
-			if ( 1 == bActivateType)
+			if ( 1 == nActivateType)
 			{
 				DoTelephoneActivate();
 				UI_Not_Busy();
@@ -867,7 +867,7 @@ namespace Activate
 		private void FormActivate_Load(object sender, EventArgs e)
 		{
 			m_bActivated = false;
-			bActivateType = 0;
+			nActivateType = 0;
 			
 
 			System.Drawing.Bitmap bgImage = global::Activate.Properties.Resources.EWBG;
@@ -936,7 +936,7 @@ namespace Activate
 			TAnss[3] = TAns3;
 
 			// A value of 0 hides every telephone control, and 0 is also passed as the INI default.
-			// rbOnline stays checked from the designer, so bActivateType stays 0.
+			// rbOnline stays checked from the designer, so nActivateType stays 0.
 			if (0 == GetOption("TelephoneActivate"))
 			{
 				
@@ -1035,13 +1035,13 @@ namespace Activate
 			
 			// This is set even when request generation fails, so a later Activate click still
 			// takes the telephone path.
-			this.bActivateType = 1;
+			this.nActivateType = 1;
 
 		}
 
 		private void rbOnline_CheckedChanged(object sender, EventArgs e)
 		{
-			this.bActivateType = 0;
+			this.nActivateType = 0;
 			foreach (TextBox tf in TReqs)
 			{
 				tf.Text = "";

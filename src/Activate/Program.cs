@@ -5,7 +5,7 @@ namespace Activate
 {
     static class Program
     {
-        public static int dlgResult = new int(); 
+        public static int dlgResult;
         private static IniFileOp.IniFiles MsgFile;
 
         /// <summary>
@@ -52,11 +52,11 @@ namespace Activate
                 // "SN" setting, and an empty setting does nothing.
                 if ((!bAlreadyActivated) && (args[0] == "-auto"))
                 {
-                    string AutoFilePath = "";
-                    AutoFilePath = Properties.Settings.Default["SN"].ToString();
-                    if (AutoFilePath != null && AutoFilePath.Length > 0)
+                    string savedSN = "";
+                    savedSN = Properties.Settings.Default["SN"].ToString();
+                    if (savedSN != null && savedSN.Length > 0)
                     {
-                        WSWebService.AutoOnlineActivate(AutoFilePath);
+                        WSWebService.AutoOnlineActivate(savedSN);
                     }
                 }
                 // "-warning" runs whatever the activation state is. Both options look only at

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Activate.Tests
 {
-    /// <summary>FormActivate: online and telephone activation, buy and trial pages (jobs 5, 6, 7, 12).</summary>
+    /// <summary>FormActivate: online and telephone activation, buy and trial pages.</summary>
     public class ActivateFormTests
     {
         public ActivateFormTests()

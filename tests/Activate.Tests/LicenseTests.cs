@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Activate.Tests
 {
-    /// <summary>The licence API, the serial check and the INI reader (jobs 12 and 13).</summary>
+    /// <summary>The licence API, the serial check and the INI reader.</summary>
     public class LicenseTests
     {
         public LicenseTests()

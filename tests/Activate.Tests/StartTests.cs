@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Activate.Tests
 {
-    /// <summary>Activate.exe started as a user starts it (jobs 1 and 10, and "-warning").</summary>
+    /// <summary>Activate.exe started as a user starts it (one copy only, "-auto" and "-warning").</summary>
     public class StartTests
     {
         public StartTests()

@@ -6,8 +6,7 @@ using Xunit;
 namespace Activate.Tests
 {
     /// <summary>
-    /// Program's activation and warning loops with their forms, and enrolment and login (jobs 2,
-    /// 3, 4, 8, 9, 11).
+    /// Program's activation and warning loops with their forms, and enrolment and login.
     /// </summary>
     public class WizardTests
     {
